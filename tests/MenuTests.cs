@@ -34,7 +34,7 @@ public class MenuTests : GameTest
         Assert.False(menu.main.activeSelf);
         Assert.Equal("$25", menu.goldText.text);
         Click("Forest");
-        Assert.NotNull(GameController.instance.database);
+        GameController.instance.database.world = new World();
         Click("BackToWorlds0");
         Assert.Null(GameObject.FindGameObjectWithTag("Worlds"));
         Assert.Null(GameController.instance.database.world);

@@ -63,7 +63,6 @@ namespace UnityEngine
         public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue) { return Values.TryGetValue(key, out string v) ? int.Parse(v) : defaultValue; }
         public static void SetInt(string key, int value) { Values[key] = value.ToString(); }
-        public static string GetString(string key) { return Values.TryGetValue(key, out string v) ? v : ""; }
         public static void SetString(string key, string value) { Values[key] = value; }
 
         public static void DeleteAll()
@@ -152,7 +151,6 @@ namespace UnityEngine
         public void SetInteger(string name, int value) { parameters[name] = value; }
         public void SetFloat(string name, float value) { parameters[name] = value; }
         public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && (bool)v; }
-        public int GetInteger(string name) { return parameters.TryGetValue(name, out object v) ? (int)v : 0; }
         public float GetFloat(string name) { return parameters.TryGetValue(name, out object v) ? (float)v : 0; }
     }
 
