@@ -55,7 +55,8 @@ public class SceneTests : GameTest
     {
         Level(1);
         List<string> errors = new List<string>();
-        Application.logMessageReceived = (message, stack, type) => { if (type == LogType.Error) errors.Add(message); };
+        Application.LogCallback onLog = (message, stack, type) => { if (type == LogType.Error) errors.Add(message); };
+        Application.logMessageReceived += onLog;
         GameObject empty = new GameObject("Empty");
         GameObject noMesh = new GameObject("NoMesh");
         new GameObject("Part").transform.parent = noMesh.transform;
@@ -63,7 +64,7 @@ public class SceneTests : GameTest
         empty.AddComponent<Runtime_MeshCombine>().meshfilterCollection = empty.transform;
         noMesh.AddComponent<Runtime_MeshCombine>().meshfilterCollection = noMesh.transform;
         Host.Frame();
-        Application.logMessageReceived = null;
+        Application.logMessageReceived -= onLog;
         Assert.Equal(new[] { "No_Meshes_To_Combine", "Mesh_Is_Null" }, errors);
         Assert.Null(empty.GetComponent<MeshFilter>());
         Assert.Null(noMesh.GetComponent<MeshFilter>());

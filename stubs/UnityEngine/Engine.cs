@@ -89,16 +89,18 @@ namespace UnityEngine
         static void Write(object message, LogType type)
         {
             Console.WriteLine("[" + type + "] " + message);
-            Application.logMessageReceived?.Invoke(message + "", "", type);
+            Application.Raise(message + "", type);
         }
     }
 
     public static class Application
     {
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
-        public static LogCallback logMessageReceived;
+        public static event LogCallback logMessageReceived;
         public static event Action quitting;
         public static int targetFrameRate = -1;
+
+        internal static void Raise(string condition, LogType type) { logMessageReceived?.Invoke(condition, "", type); }
 
         // The player saves the preferences on quitting.
         public static void Quit()
