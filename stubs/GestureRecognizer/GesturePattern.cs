@@ -31,8 +31,17 @@ public class GesturePattern
     // The best scoring pattern, or null when there are none.
     public static GesturePattern Recognize(IList<Vector2> stroke, GesturePattern[] patterns, out float score)
     {
-        GesturePattern best = patterns.OrderByDescending(p => p.Score(stroke)).FirstOrDefault();
-        score = best == null ? 0 : best.Score(stroke);
+        GesturePattern best = null;
+        score = 0;
+        foreach (GesturePattern pattern in patterns)
+        {
+            float s = pattern.Score(stroke);
+            if (best == null || s > score)
+            {
+                best = pattern;
+                score = s;
+            }
+        }
         return best;
     }
 
