@@ -20,7 +20,7 @@ namespace UnityEngine
         public static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         internal static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
         internal static readonly List<GameObject> objects = new List<GameObject>();
-        internal static readonly List<Component> pendingStart = new List<Component>();
+        internal static readonly List<MonoBehaviour> pendingStart = new List<MonoBehaviour>();
         internal static readonly List<Object> destroyQueue = new List<Object>();
         internal static readonly List<Pending> invokes = new List<Pending>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
@@ -79,11 +79,11 @@ namespace UnityEngine
             Time.Advance(frameTime);
             for (int i = 0; i < pendingStart.Count; i++)
             {
-                MonoBehaviour m = pendingStart[i] as MonoBehaviour;
-                if (m != null && !m.destroyed && !m.gameObject.activeInHierarchy)
+                MonoBehaviour m = pendingStart[i];
+                if (!m.destroyed && !m.gameObject.activeInHierarchy)
                     continue;
                 pendingStart.RemoveAt(i--);
-                if (m != null && !m.destroyed)
+                if (!m.destroyed)
                 {
                     m.hostStarted = true;
                     Call(m, "Start", null);

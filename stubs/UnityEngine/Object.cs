@@ -111,8 +111,8 @@ namespace UnityEngine
         {
             c.gameObject = this;
             components.Add(c);
-            if (!isAsset)
-                Host.pendingStart.Add(c);
+            if (!isAsset && c is MonoBehaviour m)
+                Host.pendingStart.Add(m);
         }
 
         public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(); }
