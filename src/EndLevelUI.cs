@@ -81,7 +81,7 @@ public class EndLevelUI : MonoBehaviour
             GameController.instance.database.SetScoreCurrentLevel(s);
         }
 
-        if (!FindObjectOfType<AdControl>().RewardedLoaded())
+        if (FindObjectOfType<AdControl>() == null || !FindObjectOfType<AdControl>().RewardedLoaded())
         {
             bonusButton.SetActive(false);
             bonusValueText.text = string.Empty;

@@ -63,6 +63,7 @@ public class InGameUI : MonoBehaviour
         spellL.fillAmount = current / max;
         // Bars turn canSpell above 98%, matching the threshold in CombatStatus.CanMagic.
         spellL.color = spellL.fillAmount > 0.98 ? canSpell : cannotSpell;
+        if (spellR == null) return;
         spellR.fillAmount = current / max;
         spellR.color = spellR.fillAmount > 0.98 ? canSpell : cannotSpell;
     }

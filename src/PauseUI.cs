@@ -29,8 +29,9 @@ public class PauseUI : MonoBehaviour {
         {
             FindObjectOfType<AdControl>().TryShowAd();
         }
-        // Resets timeScale in case a slow-motion dodge was running.
+        // Resets timeScale and the physics step in case a slow-motion dodge was running.
         Time.timeScale = 1f;
+        Time.fixedDeltaTime = 0.02f;
         SceneLoader.LoadScene("MainMenu");
     }
     public void Restart()
@@ -41,6 +42,7 @@ public class PauseUI : MonoBehaviour {
             FindObjectOfType<AdControl>().TryShowAd();
         }
         Time.timeScale = 1f;
+        Time.fixedDeltaTime = 0.02f;
         SceneManager.LoadScene(SceneManager.GetActiveScene().name);
     }
 }

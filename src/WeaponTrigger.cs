@@ -22,8 +22,8 @@ public class WeaponTrigger : MonoBehaviour
     }
 	void OnTriggerEnter(Collider enemy)
 	{
-		// didDamage limits one hit per swing even when several colliders enter.
-		if(combat.canDamage && combat.didDamage == false)
+		// didDamage limits one hit per swing even when several of the enemy's colliders enter.
+		if(combat.canDamage && combat.didDamage == false && enemy.transform.IsChildOf(enemyController.transform))
 		{
 			enemyController.TakeDamage(WeaponAttack);
 			combat.didDamage = true;

@@ -132,6 +132,8 @@ public class FightTests : GameTest
         Contact(player);
         Assert.Equal(100, enemy.status.GetHp());
         player.gameObject.SendMessage("ActiveDamageTrigger");
+        player.weapon.gameObject.SendMessage("OnTriggerEnter", player.GetComponent<Collider>());
+        Assert.Equal(100, enemy.status.GetHp());
         Contact(player);
         Contact(player);
         int dealt = 100 - enemy.status.GetHp();
@@ -188,6 +190,7 @@ public class FightTests : GameTest
         PlayerCombatBehaviour player = Level(1);
         InGameUI ui = player.GetComponentInChildren<InGameUI>();
         Scenes.Set(player.status, "currentStamina", 50f);
+        Enemy.GetComponentInChildren<InGameUI>().spellR = null;
         Host.Run(1);
         Assert.InRange(Stamina(player), 59.5f, 60.5f);
         Assert.InRange(ui.stamina.fillAmount, 0.58f, 0.61f);
@@ -279,10 +282,13 @@ public class FightTests : GameTest
     {
         PlayerPrefs.SetInt("W0L2", 3);
         PlayerCombatBehaviour player = Level(3);
+        UnityEngine.Object.Destroy(Find<AdControl>());
         Host.Run(8);
         player.status.TakeDamage(40);
         Enemy.status.TakeDamage(1000);
         Host.Run(0.7f);
+        Assert.Equal(60, GameController.instance.player.gold);
+        Assert.False(Find<EndLevelUI>().bonusButton.activeSelf);
         Assert.Same(Find<EndLevelUI>().stars[0], Find<EndLevelUI>().star.sprite);
         Assert.Equal(3, PlayerPrefs.GetInt("W0L2"));
         Click("NextMap");

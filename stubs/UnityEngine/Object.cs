@@ -184,6 +184,7 @@ namespace UnityEngine
         }
 
         public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
+        public bool IsChildOf(Transform parent) { return this == parent || (parentTransform != null && parentTransform.IsChildOf(parent)); }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
 
