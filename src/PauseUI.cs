@@ -30,8 +30,7 @@ public class PauseUI : MonoBehaviour {
             FindObjectOfType<AdControl>().TryShowAd();
         }
         // Resets timeScale and the physics step in case a slow-motion dodge was running.
-        Time.timeScale = 1f;
-        Time.fixedDeltaTime = 0.02f;
+        FindObjectOfType<PlayerCombatBehaviour>().NormalizeTime();
         SceneLoader.LoadScene("MainMenu");
     }
     public void Restart()
@@ -41,8 +40,7 @@ public class PauseUI : MonoBehaviour {
         {
             FindObjectOfType<AdControl>().TryShowAd();
         }
-        Time.timeScale = 1f;
-        Time.fixedDeltaTime = 0.02f;
+        FindObjectOfType<PlayerCombatBehaviour>().NormalizeTime();
         SceneManager.LoadScene(SceneManager.GetActiveScene().name);
     }
 }
