@@ -54,7 +54,7 @@ public class AICombatBehaviour : CombatBehaviour
         // The damage argument is ignored; damage is rolled again from the player's weapon.
         // Example: WeaponAttack 20 gives 18 up to 28 after truncation.
         int d = (int)UnityEngine.Random.Range(enemy.weapon.WeaponAttack * 0.9f, enemy.weapon.WeaponAttack * 1.45f);
-        GameObject g = Instantiate(damageText, damagetextInstantiatePos.position, Quaternion.identity) as GameObject;
+        GameObject g = Instantiate(damageText, damagetextInstantiatePos.position, Quaternion.identity);
         g.name = d.ToString();
         status.TakeDamage(d);
 

@@ -40,7 +40,7 @@ public class CombatBehaviour : MonoBehaviour
         player = GetComponent<CharacterMovement>();
         anim = GetComponent<Animator>();
         status = GetComponent<CombatStatus>();
-        GameObject wp = Instantiate(weaponObject, Vector3.zero, Quaternion.identity, weaponSlot) as GameObject;
+        GameObject wp = Instantiate(weaponObject, Vector3.zero, Quaternion.identity, weaponSlot);
         wp.transform.localPosition = Vector3.zero;
         wp.transform.localRotation = Quaternion.Euler(Vector3.zero);
         weapon = GetComponentInChildren<WeaponTrigger>();
@@ -155,7 +155,7 @@ public class CombatBehaviour : MonoBehaviour
         // Unlike TakeDamage, beingDamaged stays false here.
         float ran = UnityEngine.Random.Range(0.85f, 3.6f);
         int d = (int)(ran * enemy.weapon.WeaponAttack);
-        GameObject g = Instantiate(damageText, damagetextInstantiatePos.position, Quaternion.identity) as GameObject;
+        GameObject g = Instantiate(damageText, damagetextInstantiatePos.position, Quaternion.identity);
         g.name = d.ToString();
         status.TakeDamage(d);
     }

@@ -57,7 +57,7 @@ public class CombatStatus : MonoBehaviour
         staminaLastUpdate = currentStamina;
         if (OnHpChanged != null)
         {
-            OnHpChanged.Invoke((float)currentHp, (float)maxHp);
+            OnHpChanged.Invoke(currentHp, maxHp);
         }
         if (OnStaminaChanged != null)
         {
@@ -119,7 +119,7 @@ public class CombatStatus : MonoBehaviour
             Debug.Log("damage of: " + damage);
             if (OnHpChanged != null)
             {
-                OnHpChanged.Invoke((float)currentHp, (float)maxHp);
+                OnHpChanged.Invoke(currentHp, maxHp);
             }
 
             if (currentHp <= 0)

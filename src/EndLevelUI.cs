@@ -71,7 +71,7 @@ public class EndLevelUI : MonoBehaviour
         gold.text = ru.ToString();
 
         // Stars follow HP left, clamped to 1..3: 50% gives 1.5, truncated to 1; full HP gives 3.
-        int s = (int)Mathf.Clamp((float)c.status.GetHp() / (float)c.status.maxHp * 3, 1, 3);
+        int s = (int)Mathf.Clamp((float)c.status.GetHp() / c.status.maxHp * 3, 1, 3);
         star.sprite = stars[s - 1];
 
         bonusValue =(int)( UnityEngine.Random.Range(0.25f, 0.4f) * a.status.maxHp);

@@ -63,7 +63,7 @@ public class PlayerCombatBehaviour : CombatBehaviour
         // The incoming damage value is ignored; the dealt amount is 90% to 140% of the enemy
         // weapon's attack, e.g. attack 10 gives 9 to 13.
         int damageTaken = (int)Random.Range(enemy.weapon.WeaponAttack * .9f, enemy.weapon.WeaponAttack * 1.4f);
-        GameObject text = (GameObject)Instantiate(damageText, damagetextInstantiatePos.position, Quaternion.identity);
+        GameObject text = Instantiate(damageText, damagetextInstantiatePos.position, Quaternion.identity);
         // The damage number is passed to the popup through its object name.
         text.name = damageTaken.ToString();
         status.TakeDamage(damageTaken);
