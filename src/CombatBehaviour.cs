@@ -153,8 +153,7 @@ public class CombatBehaviour : MonoBehaviour
         anim.ResetTrigger("Roll_B");
         anim.ResetTrigger("Roll_L");
         // Unlike TakeDamage, beingDamaged stays false here.
-        float ran = UnityEngine.Random.Range(0.85f, 3.6f);
-        int d = (int)(ran * enemy.weapon.WeaponAttack);
+        int d = (int)(UnityEngine.Random.Range(0.85f, 3.6f) * enemy.weapon.WeaponAttack);
         GameObject g = Instantiate(damageText, damagetextInstantiatePos.position, Quaternion.identity);
         g.name = d.ToString();
         status.TakeDamage(d);

@@ -36,10 +36,9 @@ public class EndLevelUI : MonoBehaviour
             if (FindObjectOfType<AdControl>() != null)
                 if (UnityEngine.Random.Range(0, 100) < 60)
                     FindObjectOfType<AdControl>().TryShowAd();
-        LevelsDataBase l = GameController.instance.database;
         // Advances the saved level index before checking the count; after the last level the menu
         // is loaded.
-        int c = ++l.currentLevel;
+        int c = ++GameController.instance.database.currentLevel;
         Debug.Log("c: " + c + "   " + GameController.instance.database.world.numberOfLevels);
         if (c < GameController.instance.database.world.numberOfLevels)
         {

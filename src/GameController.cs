@@ -50,8 +50,7 @@ public class GameController : MonoBehaviour
     public void ChangeSound()
     {
         sound = !sound;
-        AudioSource[] a = FindObjectsOfType<AudioSource>();
-        foreach (AudioSource c in a)
+        foreach (AudioSource c in FindObjectsOfType<AudioSource>())
         {
             // Only the audio sources present now are muted; ones made later keep their volume.
             c.volume = sound ? 1 : 0;
