@@ -55,7 +55,7 @@ public class CharacterFingerInput : MonoBehaviour
     /// Spell points are spent only when CanMagic says the bar is full; the spell animation then
     /// costs 10 stamina.
     /// </summary>
-    void OnCastSpell(string anim)
+    void OnCastSpell(string trigger)
     {
         if (combat.enemy.dead || Time.timeScale == 0 || combat.started == false)
             return;
@@ -63,8 +63,8 @@ public class CharacterFingerInput : MonoBehaviour
         {
             
                 combat.DoAction("DoMagic", 0);
-                combat.DoAction(anim, 10);
-                combat.getSpell(anim);
+                combat.DoAction(trigger, 10);
+                combat.getSpell(trigger);
             
         }
     }

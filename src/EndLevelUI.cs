@@ -66,8 +66,8 @@ public class EndLevelUI : MonoBehaviour
 
         // Gold is the enemy's max HP less the HP the player lost. Example: enemy 200, player lost
         // 30 of 100, gives 170.
-        int ru = a.status.maxHp - (c.status.maxHp - c.status.GetHp());
-        gold.text = ru.ToString();
+        int reward = a.status.maxHp - (c.status.maxHp - c.status.GetHp());
+        gold.text = reward.ToString();
 
         // Stars follow HP left, clamped to 1..3: 50% gives 1.5, truncated to 1; full HP gives 3.
         int s = (int)Mathf.Clamp((float)c.status.GetHp() / c.status.maxHp * 3, 1, 3);
@@ -89,7 +89,7 @@ public class EndLevelUI : MonoBehaviour
         {
             bonusValueText.text = "+" + bonusValue.ToString();
         }
-        GameController.instance.AddGold(ru);
+        GameController.instance.AddGold(reward);
         
     }
 

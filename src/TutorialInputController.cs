@@ -32,9 +32,9 @@ public class TutorialInputController : MonoBehaviour
         DragDetector.OnGesture -= OnCastSpell;
     }
 
-    void OnCastSpell(string anim)
+    void OnCastSpell(string trigger)
     {
-        tutorial.CheckAction(anim);
+        tutorial.CheckAction(trigger);
     }
 
     public void OnFingerSwipe(LeanFinger finger)
